@@ -25,7 +25,10 @@ public class VideoPlayerSetup : MonoBehaviour
         // so they take effect for this playback.
         videoPlayer.source = VideoSource.VideoClip;
         videoPlayer.clip = clip;
-        videoPlayer.Play();
+        if (playOnAwake)
+        {
+            videoPlayer.Play();
+        }
     }
 
     // Update is called once per frame

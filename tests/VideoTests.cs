@@ -13,6 +13,10 @@ public class VideoTests
         var player = Program.player;
         Assert.Equal((true, true, true, VideoSource.VideoClip, "Intro", true),
             (player.playOnAwake, player.waitForFirstFrame, player.isLooping, player.source, player.clip.name, player.isPlaying));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Video");
+        Program.player.GetComponent<VideoPlayerSetup>().playOnAwake = false;
+        Program.Run(1);
+        Assert.False(Program.player.isPlaying);
     }
 
     [Fact]

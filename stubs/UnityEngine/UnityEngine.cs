@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine: the members that src/ calls and the few that the example
-// uses to build its scenes and run the frames. It renders nothing.
+// A plain stand-in for the Unity engine: the members that src/ and the example call. It renders nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -164,7 +163,6 @@ namespace UnityEngine
     public class BoxCollider : Component
     {
         public bool enabled = true;
-        public Vector3 size = new Vector3(1, 1, 1);
     }
 
     public static class Physics
@@ -176,9 +174,9 @@ namespace UnityEngine
             {
                 var box = g.GetComponent<BoxCollider>();
                 var at = g.transform.position - ray.origin;
-                if (box != null && box.enabled && Math.Abs(at.x) <= box.size.x / 2 && Math.Abs(at.y) <= box.size.y / 2 && at.z >= 0)
+                if (box != null && box.enabled && Math.Abs(at.x) <= 0.5f && Math.Abs(at.y) <= 0.5f && at.z >= 0)
                 {
-                    hit = new RaycastHit { transform = g.transform, point = ray.origin + new Vector3(0, 0, at.z - box.size.z / 2) };
+                    hit = new RaycastHit { transform = g.transform };
                     return true;
                 }
             }
@@ -331,7 +329,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Video
 {
-    public enum VideoSource { VideoClip, Url }
+    public enum VideoSource { VideoClip }
 
     public class VideoClip : Object { }
 
