@@ -114,12 +114,12 @@ public class ClickCard : MonoBehaviour
                     // readable for the explosion below.
                     Destroy(cardprops.cardGameObject1);
                     cardCounter++;
-                    GameObject explode = (GameObject)Instantiate(ExplosionFX, cardprops.cardGameObject1.transform.position, Quaternion.identity);
+                    GameObject explode = Instantiate(ExplosionFX, cardprops.cardGameObject1.transform.position, Quaternion.identity);
                     Destroy(explode, 3.0f);
 
                     Destroy(cardprops.cardGameObject2);
                     cardCounter++;
-                    GameObject explode2 = (GameObject)Instantiate(ExplosionFX, cardprops.cardGameObject2.transform.position, Quaternion.identity);
+                    GameObject explode2 = Instantiate(ExplosionFX, cardprops.cardGameObject2.transform.position, Quaternion.identity);
                     Destroy(explode2, 3.0f);
                 }
 
@@ -178,13 +178,13 @@ public class ClickCard : MonoBehaviour
                     rowCount++;
                 }
 
-                cardInstance = (GameObject)Instantiate(CardGO, new Vector3(-8 + 2 * itemCount, 3 + (-2 * rowCount), 0), Quaternion.identity);
+                cardInstance = Instantiate(CardGO, new Vector3(-8 + 2 * itemCount, 3 + (-2 * rowCount), 0), Quaternion.identity);
                 // Dealt cards cannot be clicked; only the cards built by StartGame are playable.
                 cardInstance.transform.gameObject.GetComponent<BoxCollider>().enabled = false;
                 cardInstance.transform.SetParent(CardStackGO.transform, false);
                 cardInstance.transform.GetChild(1).GetComponent<Renderer>().material.mainTexture = cardMotive[1];
 
-                GameObject explode = (GameObject)Instantiate(ExplosionStarFX, cardInstance.transform.position, Quaternion.identity);
+                GameObject explode = Instantiate(ExplosionStarFX, cardInstance.transform.position, Quaternion.identity);
                 Destroy(explode, 3.0f);
 
                 itemCount++;
@@ -250,7 +250,7 @@ public class ClickCard : MonoBehaviour
                 rowCount++;
             }
 
-            GameObject cardInstance = (GameObject)Instantiate(CardGO, new Vector3(-8 + 2 * itemCount, 3 + (-2 * rowCount), 0), Quaternion.identity);
+            GameObject cardInstance = Instantiate(CardGO, new Vector3(-8 + 2 * itemCount, 3 + (-2 * rowCount), 0), Quaternion.identity);
             cardInstance.transform.SetParent(CardStackGO.transform, false);
             if (intList.Count > i)
             {

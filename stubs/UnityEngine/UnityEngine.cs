@@ -28,12 +28,12 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0) => SceneManager.destroys.Add((obj, Time.time + t));
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var copy = ((GameObject)original).Copy();
+            var copy = (original as GameObject).Copy();
             copy.transform.position = position;
             SceneManager.roots.Add(copy);
-            return copy;
+            return copy as T;
         }
     }
 
